@@ -1,0 +1,4 @@
+// Stand-in for Mirror: a NetworkBehaviour is a plain MonoBehaviour.
+namespace Mirror;
+
+public class NetworkBehaviour : UnityEngine.MonoBehaviour { }
