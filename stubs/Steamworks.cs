@@ -38,8 +38,9 @@ public static unsafe class SteamNetworkingSockets {
     }
 
     public static int ReceiveMessagesOnConnection(HSteamNetConnection hConn, IntPtr[] ppOutMessages, int nMaxMessages) {
+        var inbox = inboxes[hConn.m_HSteamNetConnection];
         var count = 0;
-        while (count < nMaxMessages && inboxes[hConn.m_HSteamNetConnection].TryDequeue(out ppOutMessages[count])) count++;
+        while (count < nMaxMessages && inbox.TryDequeue(out ppOutMessages[count])) count++;
         return count;
     }
 }
