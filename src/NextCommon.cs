@@ -19,16 +19,16 @@ public abstract class NextCommon {
         return res;
     }
 
-    protected (byte[] data, int channel) ProcessMessage(System.IntPtr ptrs) {
+    protected (byte[] data, int channel) ProcessMessage(System.IntPtr ptr) {
         //Get message struct
-        var data = System.Runtime.InteropServices.Marshal.PtrToStructure<Steamworks.SteamNetworkingMessage_t>(ptrs);
+        var data = System.Runtime.InteropServices.Marshal.PtrToStructure<Steamworks.SteamNetworkingMessage_t>(ptr);
         var size = data.m_cbSize > 0 ? data.m_cbSize : 0;
         var managedArray = new byte[size];
         if (size > 0) {
             System.Runtime.InteropServices.Marshal.Copy(data.m_pData, managedArray, 0, size);
         }
         // Copy first, because release frees the native buffer.
-        Steamworks.NativeMethods.SteamAPI_SteamNetworkingMessage_t_Release(ptrs);
+        Steamworks.NativeMethods.SteamAPI_SteamNetworkingMessage_t_Release(ptr);
         // Empty messages carry no channel byte and are reported as channel 0.
         if (managedArray.Length == 0) {
             return (managedArray, 0);
