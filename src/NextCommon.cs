@@ -21,11 +21,11 @@ public abstract class NextCommon {
 
     protected (byte[] data, int channel) ProcessMessage(System.IntPtr ptr) {
         //Get message struct
-        var data = System.Runtime.InteropServices.Marshal.PtrToStructure<Steamworks.SteamNetworkingMessage_t>(ptr);
-        var size = data.m_cbSize > 0 ? data.m_cbSize : 0;
+        var message = System.Runtime.InteropServices.Marshal.PtrToStructure<Steamworks.SteamNetworkingMessage_t>(ptr);
+        var size = message.m_cbSize > 0 ? message.m_cbSize : 0;
         var managedArray = new byte[size];
         if (size > 0) {
-            System.Runtime.InteropServices.Marshal.Copy(data.m_pData, managedArray, 0, size);
+            System.Runtime.InteropServices.Marshal.Copy(message.m_pData, managedArray, 0, size);
         }
         // Copy first, because release frees the native buffer.
         Steamworks.NativeMethods.SteamAPI_SteamNetworkingMessage_t_Release(ptr);
